@@ -18,7 +18,7 @@ public class GameTests
         return new Host();
     }
 
-    static string Printed(Host host, params string[] commands)
+    static string Run(Host host, params string[] commands)
     {
         var old = Console.Out;
         var output = new StringWriter();
@@ -49,18 +49,13 @@ public class GameTests
     {
         var host = Start();
         var body = host.player.player.transform;
-        host.Command("axis 1 0");
-        host.Command("frames 30");
+        Run(host, "axis 1 0", "frames 30");
         Assert.InRange(body.rotation.eulerAngles.y, 60, 70);
         Assert.InRange(body.rotation.eulerAngles.z, 300, 359.9f);
         Assert.InRange(GameObject.Find("DragonTr").transform.rotation.eulerAngles.z, 300, 359.9f);
-        host.Command("axis 0 1");
-        host.Command("frames 60");
+        Run(host, "axis 0 1", "frames 60");
         Assert.True(body.position.y > 55);
-        host.Command("axis 0 -1");
-        host.Command("frames 600");
-        host.Command("axis 0 0");
-        host.Command("frames 1");
+        Run(host, "axis 0 -1", "frames 600", "axis 0 0", "frames 1");
         Assert.Equal(host.player.MinFlightHeight, body.position.y, 3);
         host.Command("call GameManager PlayerSetFly true");
         var before = body.position;
@@ -78,19 +73,15 @@ public class GameTests
     {
         var host = Start("XP=30");
         var pc = host.player;
-        host.Command("set GameManager healthCurrent 30");
-        host.Command("set GameManager energyCurrent 20");
-        host.Command("frames 121");
+        Run(host, "set GameManager healthCurrent 30", "set GameManager energyCurrent 20", "frames 121");
         Assert.Equal((31, 23), (pc.healthCurrent, pc.energyCurrent));
-        host.Command("call GameManager PlayerSetFly true");
-        host.Command("frames 121");
+        Run(host, "call GameManager PlayerSetFly true", "frames 121");
         Assert.Equal(24, pc.energyCurrent);
         Assert.Equal((32, 24, 100), (pc.barHealth.pcur, pc.barEnergy.pcur, pc.barOO.pcur));
         Assert.Equal(24f / 50, pc.barEnergy.transform.localScale.x, 3);
         Assert.Equal(("30", "1"), (pc.counterXP.text, pc.counterLEVEL.text));
         Assert.Equal(0, Get<GUITexture>("SingleJoyBack").color.a);
-        host.Command("axis 0 1");
-        host.Command("frames 37");
+        Run(host, "axis 0 1", "frames 37");
         Assert.Equal(22, pc.energyCurrent);
         Assert.Equal(0.1f, Get<GUITexture>("SingleJoyBack").color.a);
     }
@@ -99,12 +90,9 @@ public class GameTests
     public void EnergyIsHeldToItsMaximumAtRestAndAGroundAnimalGainsIt()
     {
         var host = Start();
-        host.Command("set GameManager energyCurrent 70");
-        host.Command("frames 10");
+        Run(host, "set GameManager energyCurrent 70", "frames 10");
         Assert.Equal(50, host.player.energyCurrent);
-        host.Command("set GameManager animalType GROUNDANIMAL");
-        host.Command("set GameManager energyCurrent 20");
-        host.Command("frames 10");
+        Run(host, "set GameManager animalType GROUNDANIMAL", "set GameManager energyCurrent 20", "frames 10");
         Assert.Equal(22, host.player.energyCurrent);
     }
 
@@ -113,7 +101,7 @@ public class GameTests
     {
         var host = Start("XP=40");
         host.Command("set GameManager healthCurrent 45");
-        var printed = Printed(host, "frames 1", "set GameManager counterZebra 1", "frames 1", "frames 1");
+        var printed = Run(host, "frames 1", "set GameManager counterZebra 1", "frames 1", "frames 1");
         var info = host.gameManager.playerInfo;
         Assert.Equal(1, printed.Split("sound: soundWin").Length - 1);
         Assert.Null(GameObject.Find("GameMenu"));
@@ -126,11 +114,9 @@ public class GameTests
     public void OnlyTheCurrentLevelsThresholdWins()
     {
         var host = Start("LevelCurrent=3");
-        host.Command("set GameManager counterZebra 3");
-        host.Command("frames 1");
+        Run(host, "set GameManager counterZebra 3", "frames 1");
         Assert.Equal(GameManager.GameState.PLAY, host.gameManager.gameState);
-        host.Command("set GameManager counterZebra 4");
-        host.Command("frames 1");
+        Run(host, "set GameManager counterZebra 4", "frames 1");
         Assert.Equal(GameManager.GameState.WIN, host.gameManager.gameState);
     }
 
@@ -139,7 +125,7 @@ public class GameTests
     {
         var host = Start();
         var pc = host.player;
-        var printed = Printed(host, "set GameManager healthCurrent 0", "frames 1");
+        var printed = Run(host, "set GameManager healthCurrent 0", "frames 1");
         Assert.Contains("analytics event: User Lose", printed);
         Assert.Equal((25, 25, 25), (pc.healthCurrent, pc.energyCurrent, pc.foodCurrent));
         Assert.Equal(GameManager.GameState.LOSE, host.gameManager.gameState);
@@ -160,32 +146,22 @@ public class GameTests
     public void LasersFaceTheFirstHelicopterElseCarInRangeAndInViewElseTheDummy()
     {
         var host = Start();
-        host.Command("call GameManager BTN_Attack_Down");
-        host.Command("frames 60");
+        Run(host, "call GameManager BTN_Attack_Down", "frames 60");
         AssertLasersFace(host, GameObject.Find("BotHeli2").transform);
         Assert.InRange(host.player.energyCurrent, 40, 41);
         host.Command("call GameManager BTN_Attack_Up");
         Assert.All(host.player.Laser, laser => Assert.False(laser.activeSelf));
 
         GameObject.Find("BotHeli2").GetComponent<BotHeli>().Damage(100);
-        host.Command("call GameManager BTN_Attack_Down");
-        host.Command("frames 1");
+        Run(host, "call GameManager BTN_Attack_Down", "frames 1");
         AssertLasersFace(host, host.player.AimingDummy);
-        host.Command("call GameManager BTN_Attack_Up");
-        host.Command("axis 1 0");
-        host.Command("frames 41");
-        host.Command("axis 0 0");
-        host.Command("frames 300");
-        host.Command("call GameManager BTN_Attack_Down");
-        host.Command("frames 1");
+        Run(host, "call GameManager BTN_Attack_Up", "axis 1 0", "frames 41", "axis 0 0", "frames 300");
+        Run(host, "call GameManager BTN_Attack_Down", "frames 1");
         AssertLasersFace(host, GameObject.Find("BotCar1").transform);
 
-        host.Command("set GameManager energyCurrent 1");
-        host.Command("frames 1");
+        Run(host, "set GameManager energyCurrent 1", "frames 1");
         Assert.All(host.player.Laser, laser => Assert.False(laser.activeSelf));
-        host.Command("set GameManager energyCurrent 30");
-        host.Command("call GameManager BTN_StartKidnapping");
-        host.Command("frames 1");
+        Run(host, "set GameManager energyCurrent 30", "call GameManager BTN_StartKidnapping", "frames 1");
         Assert.All(host.player.Laser, laser => Assert.False(laser.activeSelf));
     }
 
@@ -193,25 +169,19 @@ public class GameTests
     public void MeleeAttackDestroysWhatIsInFront()
     {
         var host = Start();
-        var printed = Printed(host, "enter trForward BotHeli2", "call GameManager PlayerAttack");
+        var printed = Run(host, "enter trForward BotHeli2", "call GameManager PlayerAttack");
         Assert.Equal(46, host.player.energyCurrent);
         Assert.Contains("sound: soundPunch", printed);
         Assert.Null(GameObject.Find("BotHeli2"));
         Assert.Single(EnemiesManager.Instance.HelicopterBots);
-        host.Command("enter trForward BotCar1");
-        host.Command("call GameManager PlayerAttack");
+        Run(host, "enter trForward BotCar1", "call GameManager PlayerAttack");
         Assert.NotNull(GameObject.Find("BotCar1"));
-        host.Command("frames 121");
-        host.Command("call GameManager PlayerAttack");
+        Run(host, "frames 121", "call GameManager PlayerAttack");
         Assert.Null(GameObject.Find("BotCar1"));
         Assert.Single(Traffic.Instance.Cars);
-        host.Command("frames 121");
-        host.Command("enter trForward Building");
-        host.Command("set GameManager energyCurrent 15");
-        host.Command("call GameManager PlayerAttack");
+        Run(host, "frames 121", "enter trForward Building", "set GameManager energyCurrent 15", "call GameManager PlayerAttack");
         Assert.NotNull(GameObject.Find("Building"));
-        host.Command("set GameManager energyCurrent 16");
-        host.Command("call GameManager PlayerAttack");
+        Run(host, "set GameManager energyCurrent 16", "call GameManager PlayerAttack");
         Assert.Null(GameObject.Find("Building"));
     }
 
@@ -224,8 +194,7 @@ public class GameTests
         Assert.True(pc.KidnappBeam.activeSelf);
         Assert.Same(pc.CameraPositions[1], pc.CurrentCameraPosition);
         Assert.False(pc.ShootButton.interactable);
-        host.Command("axis 1 0");
-        host.Command("frames 10");
+        Run(host, "axis 1 0", "frames 10");
         Assert.Equal(2.2f * 10 / 5, pc.player.transform.rotation.eulerAngles.y, 1);
         host.Command("call GameManager BTN_FinishKidnapping");
         Assert.False(pc.KidnappBeam.activeSelf);
@@ -268,10 +237,11 @@ public class GameTests
     {
         var host = Start();
         var pc = host.player;
-        host.Command("enter trForward BotFish");
-        host.Command("call GameManager AnimalEvents");
+        Run(host, "enter trForward BotFish", "exit trForward BotFish", "call GameManager AnimalEvents");
+        Assert.False(pc.eatBtn.activeSelf);
+        Run(host, "enter trForward BotFish", "call GameManager AnimalEvents");
         Assert.True(pc.eatBtn.activeSelf);
-        var printed = Printed(host, "call GameManager PlayerFood", "call GameManager AnimalEvents");
+        var printed = Run(host, "call GameManager PlayerFood", "call GameManager AnimalEvents");
         Assert.Equal((58, 110, 20, 1), (pc.energyCurrent, pc.foodCurrent, host.gameManager.playerInfo.XP, pc.counterFish));
         Assert.Contains("sound: soundEat", printed);
         Assert.Null(GameObject.Find("BotFish"));
@@ -286,22 +256,17 @@ public class GameTests
         host.Command("call GameManager AnimUpd");
         Assert.True(anim.IsPlaying("FLY"));
         Assert.Equal(1, anim["FLY"].speed);
-        host.Command("call GameManager PlayerAttack");
-        host.Command("call GameManager AnimUpd");
+        Run(host, "call GameManager PlayerAttack", "call GameManager AnimUpd");
         Assert.Equal(3, anim["FLY"].speed);
-        host.Command("frames 121");
-        host.Command("set GameManager animalType FISH");
-        host.Command("call GameManager AnimUpd");
+        Run(host, "frames 121", "set GameManager animalType FISH", "call GameManager AnimUpd");
         Assert.True(anim.IsPlaying("SWIM"));
-        host.Command("set GameManager animalType GROUNDANIMAL");
-        host.Command("call GameManager AnimUpd");
+        Run(host, "set GameManager animalType GROUNDANIMAL", "call GameManager AnimUpd");
         Assert.True(anim.IsPlaying("IDLE"));
-        host.Command("enter ground Player");
-        host.Command("call GameManager AnimUpd");
+        Run(host, "enter ground Player", "call GameManager AnimUpd");
         Assert.True(anim.IsPlaying("SWIM"));
-        host.Command("exit ground Player");
-        host.Command("set GameManager waterHeight 100");
-        host.Command("call GameManager AnimUpd");
+        Run(host, "exit ground Player", "call GameManager AnimUpd");
+        Assert.True(anim.IsPlaying("IDLE"));
+        Run(host, "set GameManager waterHeight 100", "call GameManager AnimUpd");
         Assert.True(anim.IsPlaying("SWIM"));
     }
 
@@ -310,24 +275,19 @@ public class GameTests
     {
         var host = Start();
         var pc = host.player;
-        host.Command("set GameManager animalType FISH");
-        host.Command("set GameManager waterHeight 100");
-        host.Command("frames 46");
+        Run(host, "set GameManager animalType FISH", "set GameManager waterHeight 100", "frames 46");
         Assert.Equal(98, pc.airCurrent);
         host.Command("frames " + 46 * 40);
         Assert.Equal(18, pc.airCurrent);
         Assert.True(Get<GUITexture>("FadeRed").color.a > 0.5f);
         Assert.True(Get<GUITexture>("FadeRedOO").color.a > 0.5f);
-        host.Command("set GameManager healthCurrent 40");
-        host.Command("frames " + 46 * 10);
+        Run(host, "set GameManager healthCurrent 40", "frames " + 46 * 10);
         Assert.Equal((0, 38), (pc.airCurrent, pc.healthCurrent));
         var body = pc.player.transform;
         var before = body.position;
-        host.Command("call GameManager PlayerSetSwim true");
-        host.Command("frames 60");
+        Run(host, "call GameManager PlayerSetSwim true", "frames 60");
         Assert.True(body.position.z - before.z > 3);
-        host.Command("set GameManager waterHeight 0");
-        host.Command("frames 46");
+        Run(host, "set GameManager waterHeight 0", "frames 46");
         Assert.Equal(10, pc.airCurrent);
         Assert.False(pc.swimBtn.activeSelf);
         Assert.False(pc.barOO.gameObject.activeSelf);
@@ -358,11 +318,11 @@ public class GameTests
     public void AdsShowEveryCooldownButWaitForQuietAfterDamage()
     {
         var host = Start();
-        Assert.Equal("", Printed(host, "frames " + 179 * 60));
-        Assert.Equal("", Printed(host, "call ADSManager Damage", "frames " + 5 * 60));
-        Assert.Equal("ad shown\n", Printed(host, "frames " + 6 * 60));
-        Assert.Equal("", Printed(host, "frames " + 178 * 60));
-        Assert.Equal("ad shown\n", Printed(host, "frames " + 3 * 60));
+        Assert.Equal("", Run(host, "frames " + 179 * 60));
+        Assert.Equal("", Run(host, "call ADSManager Damage", "frames " + 5 * 60));
+        Assert.Equal("ad shown\n", Run(host, "frames " + 6 * 60));
+        Assert.Equal("", Run(host, "frames " + 178 * 60));
+        Assert.Equal("ad shown\n", Run(host, "frames " + 3 * 60));
     }
 
     [Fact]
@@ -370,6 +330,6 @@ public class GameTests
     {
         var host = Start();
         Assert.Equal("unknown command: fly\nArgumentException: no object Nowhere\nSendMessage Fly has no receiver!\n",
-            Printed(host, "fly", "call Nowhere Up", "call GameManager Fly"));
+            Run(host, "fly", "call Nowhere Up", "call GameManager Fly"));
     }
 }
