@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's scene: objects, components and transforms, with only the members
 // that the game's scripts and its host call. The loaded scene is one static list of GameObjects.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -157,8 +158,8 @@ namespace UnityEngine
         {
             var d = target.position - position;
             if (d.sqrMagnitude == 0) return;
-            float yaw = System.MathF.Atan2(d.x, d.z) * 180 / System.MathF.PI;
-            float pitch = -System.MathF.Atan2(d.y, System.MathF.Sqrt(d.x * d.x + d.z * d.z)) * 180 / System.MathF.PI;
+            float yaw = MathF.Atan2(d.x, d.z) * 180 / MathF.PI;
+            float pitch = -MathF.Atan2(d.y, MathF.Sqrt(d.x * d.x + d.z * d.z)) * 180 / MathF.PI;
             rotation = Quaternion.Euler(pitch, yaw, 0);
         }
     }
