@@ -23,8 +23,15 @@ public class Host
         gameManager = manager.AddComponent<GameManager>();
         player = manager.AddComponent<PlayerController>();
         Build(player);
-        foreach (var message in new[] { "Awake", "Start" })
-            foreach (var gameObject in UnityEngine.Object.FindObjectsOfType<GameObject>())
+        SendToAll("Awake");
+        SendToAll("Start");
+    }
+
+    // Sends the message to each active object, skipping those that an earlier script destroyed or hid.
+    static void SendToAll(string message)
+    {
+        foreach (var gameObject in UnityEngine.Object.FindObjectsOfType<GameObject>())
+            if (gameObject != null && gameObject.activeInHierarchy)
                 gameObject.SendMessage(message, null, SendMessageOptions.DontRequireReceiver);
     }
 
@@ -132,10 +139,8 @@ public class Host
     {
         for (int i = 0; i < count; i++)
         {
-            foreach (var message in new[] { "Update", "LateUpdate" })
-                foreach (var gameObject in UnityEngine.Object.FindObjectsOfType<GameObject>())
-                    if (gameObject != null && gameObject.activeInHierarchy)
-                        gameObject.SendMessage(message, null, SendMessageOptions.DontRequireReceiver);
+            SendToAll("Update");
+            SendToAll("LateUpdate");
         }
     }
 
