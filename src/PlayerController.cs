@@ -149,7 +149,7 @@ public class PlayerController : MonoBehaviour
 	private Vector3 trforlocalscale;
 	private PlayerTriggerCollider PTC;
 	private GameManager gm;
-	private float maxspeed;
+	private float baseSpeed;
 	private float eatf,attackf,eattimer=1,attacktimer=2;
 	private float tenergy;
 	private bool swimbool;
@@ -310,7 +310,7 @@ public class PlayerController : MonoBehaviour
 		rottr = playerMesh.transform;
 		rottr = GameObject.Find("DragonTr").transform;
 
-		maxspeed=runSpeed;
+		baseSpeed=runSpeed;
 
 		trforlocalscale=trForward.localScale;
 
@@ -820,9 +820,9 @@ public class PlayerController : MonoBehaviour
 
 	public void PlayerMoveUpd()
 	{
-        // runSpeed is rebuilt from maxspeed every frame, so the halving below never compounds.
-        // With maxspeed 4 and 80 energy it gives 4 + 5 = 9.
-        runSpeed = maxspeed + energyCurrent / 16f;
+        // runSpeed is rebuilt from baseSpeed every frame, so the halving below never compounds.
+        // With baseSpeed 4 and 80 energy it gives 4 + 5 = 9.
+        runSpeed = baseSpeed + energyCurrent / 16f;
         if (animalType==AnimalType.GROUNDANIMAL)
 		{
 			runSpeed=runSpeed/2;
